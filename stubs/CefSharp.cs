@@ -203,7 +203,8 @@ namespace CefSharp.WinForms
             {
                 started = true;
                 LoadAddress();
-                new Thread(JavascriptObjectRepository.ReadCalls) { IsBackground = true }.Start();
+                // The page calls once the window is up and its message loop runs.
+                BeginInvoke(new Action(() => new Thread(JavascriptObjectRepository.ReadCalls) { IsBackground = true }.Start()));
             }
         }
 
