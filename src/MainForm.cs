@@ -1,6 +1,7 @@
 using AutoUpdaterDotNET;
 using CefSharp;
 using CefSharp.WinForms;
+using GamePlatform;
 using MainGameClient.Properties;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -183,6 +184,7 @@ public static extern IntPtr GetForegroundWindow();
                 {
                     try
                     {
+                        pictureBox1.Invoke(new DoVisibleDelegate(DoVisible), sender);
                     }
                     catch (Exception ex)
                     {
@@ -528,12 +530,21 @@ public static extern IntPtr GetForegroundWindow();
 
         private static void ThreadLogin()
         {
+            SignInResult user = SignInService.Login();
+            //将token传到js中
+            CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync("MG_CallBack('" + user.account + "', '" + user.userId + "', '" + user.token + "')");
         }
 
         private static String payData = "";
 
         private static void ThreadPayment()
         {
+            // Unpaid, the page is told nothing.
+            if (PaymentService.Pay(payData))
+            {
+                Dictionary<string, object> order = JsonConvert.DeserializeObject<Dictionary<string, object>>(payData);
+                CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync("MG_PayBack('" + order["orderKey"] + "', '" + order["goodsKey"] + "', '" + order["goodsNum"] + "', '" + order["comment"] + "', '" + order["goodsTag"] + "')");
+            }
         }
 
         private void MainForm_SizeChanged(object sender, EventArgs e)

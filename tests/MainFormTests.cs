@@ -1,9 +1,11 @@
 using CefSharp;
+using GamePlatform;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -94,7 +96,8 @@ namespace MainGameClient.Tests
 
         /// <summary>
         /// Runs a call of the page on a worker thread, as CEF's async binding does, while this
-        /// thread goes on as the UI thread.
+        /// thread goes on as the UI thread. A message box that the call shows is closed, as by
+        /// its OK button.
         /// </summary>
         private static void CallFromPage(ThreadStart call)
         {
@@ -103,6 +106,13 @@ namespace MainGameClient.Tests
             while (page.IsAlive)
             {
                 Application.DoEvents();
+                foreach (Form box in Application.OpenForms)
+                {
+                    if (!(box is MainForm))
+                    {
+                        box.BeginInvoke(new Action(box.Close));
+                    }
+                }
                 Thread.Sleep(10);
             }
         }
@@ -221,6 +231,52 @@ namespace MainGameClient.Tests
             // 'z' has F11's code.
             Key(KeyType.Char, 'z');
             Assert.Equal(FormBorderStyle.None, form.FormBorderStyle);
+        }
+
+        [Fact]
+        public void LoginPassesTheSignedInUserToThePage()
+        {
+            Start(1, null);
+
+            CallFromPage(() => new MainForm._Event().login("abc"));
+            string user = Regex.Escape(Environment.UserName);
+            WaitFor("MG_CallBack(", 1);
+            Assert.Matches("MG_CallBack\\('" + user + "', '" + user + "', '[0-9a-f]{32}'\\)", Output());
+        }
+
+        [Fact]
+        public void PaymentTellsThePageOnlyWhenPaid()
+        {
+            Start(1, null);
+            MainForm._Event page = new MainForm._Event();
+
+            CallFromPage(() => page.payment("{\"orderKey\":\"unpaid\",\"goodsKey\":\"g\",\"goodsNum\":\"1\",\"comment\":\"c\",\"goodsTag\":\"t\"}"));
+            Thread.Sleep(200);
+            PaymentService.AnswerPaidForTests(true);
+            try
+            {
+                CallFromPage(() => page.payment("{\"orderKey\":\"o1\",\"goodsKey\":\"g1\",\"goodsNum\":\"2\",\"comment\":\"c\",\"goodsTag\":\"t\"}"));
+                WaitFor("MG_PayBack(", 1);
+            }
+            finally
+            {
+                PaymentService.AnswerPaidForTests(false);
+            }
+            Assert.Contains("MG_PayBack('o1', 'g1', '2', 'c', 't')", Output());
+            Assert.DoesNotContain("MG_PayBack('unpaid'", Output());
+        }
+
+        [Fact]
+        public void MinimizingShowsTheTrayIcon()
+        {
+            Start(1, null);
+            NotifyIcon tray = (NotifyIcon)typeof(MainForm).GetField("notifyIcon1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            // Hidden, as after a double-click on it restored the window.
+            tray.Visible = false;
+
+            form.WindowState = FormWindowState.Minimized;
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return tray.Visible; }, 5000));
+            Assert.NotNull(tray.Icon);
         }
 
         [Fact]
