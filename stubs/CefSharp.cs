@@ -183,12 +183,13 @@ namespace CefSharp.WinForms
         internal readonly IFrame mainFrame = new ConsoleFrame();
         private bool started = false;
 
+        /// <summary>
+        /// The address is not fetched: there is no renderer.
+        /// </summary>
         public ChromiumWebBrowser(string address)
         {
-            Address = address;
         }
 
-        public string Address { get; }
         public IKeyboardHandler KeyboardHandler { get; set; }
         public JavascriptObjectRepository JavascriptObjectRepository { get; } = new JavascriptObjectRepository();
 

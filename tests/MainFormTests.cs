@@ -22,6 +22,7 @@ namespace MainGameClient.Tests
     public class MainFormTests : IDisposable
     {
         private readonly TextWriter console = Console.Out;
+        private readonly TextWriter consoleError = Console.Error;
         private readonly StringWriter written = new StringWriter();
         private readonly TextWriter output;
         private MainForm form;
@@ -43,7 +44,7 @@ namespace MainGameClient.Tests
                 form.Dispose();
             }
             Console.SetOut(console);
-            Console.SetError(console);
+            Console.SetError(consoleError);
         }
 
         private string Output()
