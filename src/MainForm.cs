@@ -82,9 +82,11 @@ public static extern IntPtr GetForegroundWindow();
                 object widthValue =  720;
                 object heightValue = 1560;
                 object smStr = 0;
-                jsonObject.TryGetValue("width", out widthValue);
-                jsonObject.TryGetValue("height", out heightValue);
-                jsonObject.TryGetValue("screenMode", out smStr);
+                // A key missing from the file keeps its default above.
+                object value;
+                if (jsonObject.TryGetValue("width", out value)) { widthValue = value; }
+                if (jsonObject.TryGetValue("height", out value)) { heightValue = value; }
+                if (jsonObject.TryGetValue("screenMode", out value)) { smStr = value; }
                 // Json.NET reads whole numbers into object as long, so the values go through
                 // ToString and int.Parse rather than a cast.
                 clientSize = new Size(int.Parse(widthValue.ToString()), int.Parse(heightValue.ToString()));
@@ -203,13 +205,13 @@ public static extern IntPtr GetForegroundWindow();
                 {
                     // FrameLoadEnd fires for every frame that finishes loading, so these scripts
                     // run in each one. The page gets screenMode as the string '0' or '1'.
-                    string script = @"document.addEventListener('DOMContentLoaded', function() {
+                    string script = @"(function() {
                             window.addEventListener('resize', function() {
                                 // 当窗口大小改变时，执行此函数
                                 // 可以在此处调用C#方法，如果你们之间建立了通讯机制
                                 cefAsyncJS.OnPageResized();
                             });
-                        });
+                        })();
                         window['ElbeVio_PC'] = true;";
 
                     // 执行JavaScript脚本
@@ -443,10 +445,11 @@ public static extern IntPtr GetForegroundWindow();
 
                     if (screenMode == 0)
                     {
-                        if (Screen.PrimaryScreen.Bounds.Height > h)
+                        if (Screen.PrimaryScreen.Bounds.Height > (activity.oldh != -1 ? activity.oldh : 1560))
                         {
                             // oldw/oldh hold the size from before the last switch, so switching
-                            // back restores it. -1 means no switch yet, and the defaults apply.
+                            // back restores it where the screen holds it. -1 means no switch yet,
+                            // and the defaults apply.
                             w = activity.oldw != -1 ? activity.oldw : 720;
                             h = activity.oldh != -1 ? activity.oldh : 1560;
 
@@ -463,7 +466,7 @@ public static extern IntPtr GetForegroundWindow();
                     }
                     else
                     {
-                        if (Screen.PrimaryScreen.Bounds.Width > w)
+                        if (Screen.PrimaryScreen.Bounds.Width > (activity.oldw != -1 ? activity.oldw : 1560))
                         {
                             w = activity.oldw != -1 ? activity.oldw : 1560;
                             h = activity.oldh != -1 ? activity.oldh : 720;

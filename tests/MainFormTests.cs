@@ -143,6 +143,13 @@ namespace MainGameClient.Tests
             Assert.Equal(new Size(1400, 646), form.ClientSize);
             Assert.Contains("window['ElbeVio_PC'] = true;", Output());
             Assert.Contains("window['screenMode'] = '1';", Output());
+            form.Close();
+            form.Dispose();
+
+            // A key missing from the file keeps its default.
+            Start(1, "{\"width\":462,\"height\":1000}");
+            Assert.Equal(new Size(462, 1000), form.ClientSize);
+            WaitFor("window['screenMode'] = '0';", 1);
         }
 
         [Fact]
@@ -184,10 +191,24 @@ namespace MainGameClient.Tests
             CallFromPage(() => page.toggleOrientation("x"));
             Assert.Equal(new Size(1560, 720), form.ClientSize);
 
-            // Another number toggles, and portrait is fitted to the screen again.
+            // Another number toggles, and the portrait size from before is restored.
             CallFromPage(() => page.toggleOrientation("7"));
-            Assert.Equal(new Size(466, 1010), form.ClientSize);
+            Assert.Equal(new Size(462, 1000), form.ClientSize);
             Assert.EndsWith("window['screenMode'] = '0';" + Environment.NewLine, Output());
+            form.Close();
+            form.Dispose();
+
+            // A size that the screen does not hold is fitted to it: portrait by height,
+            // landscape by width.
+            Start(1, "{\"width\":900,\"height\":415,\"screenMode\":1}");
+            CallFromPage(() => page.toggleOrientation("1"));
+            Assert.Equal(new Size(466, 1010), form.ClientSize);
+            form.Close();
+            form.Dispose();
+            Start(1, "{\"width\":2000,\"height\":923,\"screenMode\":1}");
+            CallFromPage(() => page.toggleOrientation("1"));
+            CallFromPage(() => page.toggleOrientation("2"));
+            Assert.Equal(new Size(1920, 886), form.ClientSize);
         }
 
         [Fact]
