@@ -81,16 +81,16 @@ public static extern IntPtr GetForegroundWindow();
             {
                 object widthValue =  720;
                 object heightValue = 1560;
-                object smStr = 0;
+                object screenModeValue = 0;
                 // A key missing from the file keeps its default above.
                 object value;
                 if (jsonObject.TryGetValue("width", out value)) { widthValue = value; }
                 if (jsonObject.TryGetValue("height", out value)) { heightValue = value; }
-                if (jsonObject.TryGetValue("screenMode", out value)) { smStr = value; }
+                if (jsonObject.TryGetValue("screenMode", out value)) { screenModeValue = value; }
                 // Json.NET reads whole numbers into object as long, so the values go through
                 // ToString and int.Parse rather than a cast.
                 clientSize = new Size(int.Parse(widthValue.ToString()), int.Parse(heightValue.ToString()));
-                screenMode = int.Parse(smStr.ToString());
+                screenMode = int.Parse(screenModeValue.ToString());
                 
             }
 
@@ -148,8 +148,8 @@ public static extern IntPtr GetForegroundWindow();
 
             chromeBrowser = new ChromiumWebBrowser(openUrl);
 
-            chromeBrowser.LoadingStateChanged += Browser_LoadingStateChangedEventArgs;
-            chromeBrowser.FrameLoadEnd += Browser_FrameLoadEndEventArgs;
+            chromeBrowser.LoadingStateChanged += Browser_LoadingStateChanged;
+            chromeBrowser.FrameLoadEnd += Browser_FrameLoadEnd;
 
 
             // 同步设置按键事件
@@ -176,7 +176,7 @@ public static extern IntPtr GetForegroundWindow();
         }
         public delegate bool BrowserKeyUp(IWebBrowser chromiumWebBrowser, IBrowser browser, KeyType type, int windowsKeyCode, int nativeKeyCode, CefEventFlags modifiers, bool isSystemKey, ref bool isKeyboardShortcut);
         public BrowserKeyUp keyUp = null;
-        public void Browser_LoadingStateChangedEventArgs(object sender, LoadingStateChangedEventArgs e)
+        public void Browser_LoadingStateChanged(object sender, LoadingStateChangedEventArgs e)
         {
             // Check to see if loading is complete - this event is called twice, one when loading starts
             // second time when it's finished
@@ -197,7 +197,7 @@ public static extern IntPtr GetForegroundWindow();
                 
             }
         }
-        public void Browser_FrameLoadEndEventArgs(object sender, FrameLoadEndEventArgs e)
+        public void Browser_FrameLoadEnd(object sender, FrameLoadEndEventArgs e)
         {
             if (e != null)
             {
@@ -292,18 +292,18 @@ public static extern IntPtr GetForegroundWindow();
                     if (dirN == 1 || dirN == 2)
                     {
                         dirN--;
-                        setRequestedOrientationdd(dirN);
+                        setRequestedOrientation(dirN);
                     }
                     else
                     {
                         int sm = MainForm.screenMode;
                         if (sm == 0)
                         {
-                            setRequestedOrientationdd(1);
+                            setRequestedOrientation(1);
                         }
                         else
                         {
-                            setRequestedOrientationdd(0);
+                            setRequestedOrientation(0);
                         }
                     }
                     // 设置横竖屏
@@ -428,13 +428,13 @@ public static extern IntPtr GetForegroundWindow();
             CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync(methodBody);
         }
 
-        static void setRequestedOrientationdd(int screenMode)
+        static void setRequestedOrientation(int screenMode)
         {
             // Only acts when the first open form is a MainForm. Otherwise the orientation and
             // screenMode stay unchanged.
-            Form cc = Application.OpenForms[0];
+            Form firstForm = Application.OpenForms[0];
 
-            if (cc is MainForm activity)
+            if (firstForm is MainForm activity)
             {
                 
                 if (activity != null)

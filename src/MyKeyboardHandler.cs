@@ -10,7 +10,7 @@ namespace MainGameClient
     {
         public bool OnPreKeyEvent(IWebBrowser chromiumWebBrowser, IBrowser browser, KeyType type, int windowsKeyCode, int nativeKeyCode, CefEventFlags modifiers, bool isSystemKey, ref bool isKeyboardShortcut)
         {
-            // 主窗体处理快捷键, found as setRequestedOrientationdd finds it
+            // 主窗体处理快捷键, found as setRequestedOrientation finds it
             if (Application.OpenForms[0] is MainForm activity)
             {
                 return activity.keyUp(chromiumWebBrowser, browser, type, windowsKeyCode, nativeKeyCode, modifiers, isSystemKey, ref isKeyboardShortcut);
