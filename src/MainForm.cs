@@ -17,7 +17,7 @@ using System.Windows.Forms;
 
 namespace MainGameClient
 {
-    [ComVisibleAttribute(true)]
+    [ComVisible(true)]
     public partial class MainForm : Form
     {
         public static string zoneName = "龙之起源";
@@ -123,7 +123,7 @@ public static extern IntPtr GetForegroundWindow();
                 double aspectRatio = 720.0 / 1560.0;
                 int targetHeight = Screen.PrimaryScreen.Bounds.Height-30-40;
                 
-                ClientSize = new Size((int)Math.Round(targetHeight * aspectRatio), targetHeight); ;
+                ClientSize = new Size((int)Math.Round(targetHeight * aspectRatio), targetHeight);
             }
             
             this.Icon = global::MainGameClient.Properties.Resources.Lzqy20250408;
@@ -236,7 +236,7 @@ public static extern IntPtr GetForegroundWindow();
         delegate void DoVisibleDelegate(object sender);
         private void DoVisible(object sender)
         {
-            CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync(@"document.body.style.overflow = 'hidden';document.body.style.backgroundColor = 'black';");
+            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync(@"document.body.style.overflow = 'hidden';document.body.style.backgroundColor = 'black';");
 
         }
 
@@ -277,7 +277,7 @@ public static extern IntPtr GetForegroundWindow();
                 Console.WriteLine("Page resized");
                 // The page restyles on every resize, keeping scrollbars hidden and the background
                 // black.
-                CefSharp.WebBrowserExtensions.GetMainFrame(MainForm.chromeBrowser).ExecuteJavaScriptAsync(@"document.body.style.overflow = 'hidden';document.body.style.backgroundColor = 'black';");
+                MainForm.chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync(@"document.body.style.overflow = 'hidden';document.body.style.backgroundColor = 'black';");
             }
 
             public void toggleOrientation(string dir)
@@ -307,7 +307,7 @@ public static extern IntPtr GetForegroundWindow();
                         }
                     }
                     // 设置横竖屏
-                    CefSharp.WebBrowserExtensions.GetMainFrame(MainForm.chromeBrowser).ExecuteJavaScriptAsync($"window['screenMode'] = '{MainForm.screenMode}';");
+                    MainForm.chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync($"window['screenMode'] = '{MainForm.screenMode}';");
                 }
                 catch (Exception e)
                 {
@@ -425,7 +425,7 @@ public static extern IntPtr GetForegroundWindow();
 
             String methodBody = string.Format("JSBridge.Ins.cefCallFunc('{0}', '{1}');", baseEvent.eventType, jsonData);
 
-            CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync(methodBody);
+            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync(methodBody);
         }
 
         static void setRequestedOrientation(int screenMode)
@@ -535,7 +535,7 @@ public static extern IntPtr GetForegroundWindow();
         {
             SignInResult user = SignInService.Login();
             //将token传到js中
-            CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync("MG_CallBack('" + user.account + "', '" + user.userId + "', '" + user.token + "')");
+            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync("MG_CallBack('" + user.account + "', '" + user.userId + "', '" + user.token + "')");
         }
 
         private static String payData = "";
@@ -546,7 +546,7 @@ public static extern IntPtr GetForegroundWindow();
             if (PaymentService.Pay(payData))
             {
                 Dictionary<string, object> order = JsonConvert.DeserializeObject<Dictionary<string, object>>(payData);
-                CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync("MG_PayBack('" + order["orderKey"] + "', '" + order["goodsKey"] + "', '" + order["goodsNum"] + "', '" + order["comment"] + "', '" + order["goodsTag"] + "')");
+                chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync("MG_PayBack('" + order["orderKey"] + "', '" + order["goodsKey"] + "', '" + order["goodsNum"] + "', '" + order["comment"] + "', '" + order["goodsTag"] + "')");
             }
         }
 
@@ -621,7 +621,7 @@ public static extern IntPtr GetForegroundWindow();
             string accountPara = "account";
             string userIdPara = "userId";
             string tokenPara = "token";
-            CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync(string.Format("MG_CallBack('" + accountPara + "', '" + userIdPara + "', '" + tokenPara + "')", pExtInfoPtr));
+            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync(string.Format("MG_CallBack('" + accountPara + "', '" + userIdPara + "', '" + tokenPara + "')", pExtInfoPtr));
         }
 
         private void buttonPay_Click(object sender, EventArgs e)
@@ -633,7 +633,7 @@ public static extern IntPtr GetForegroundWindow();
             var goodsNum = "goodsNum";
             var comment = "comment";
             var goodsTag = "goodsTag";
-            CefSharp.WebBrowserExtensions.GetMainFrame(chromeBrowser).ExecuteJavaScriptAsync(string.Format("MG_PayBack('" + orderKey + "', '" + goodsKey + "', '" + goodsNum + "', '" + comment + "', '" + goodsTag + "')", pExtInfoPtr));
+            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync(string.Format("MG_PayBack('" + orderKey + "', '" + goodsKey + "', '" + goodsNum + "', '" + comment + "', '" + goodsTag + "')", pExtInfoPtr));
         }
 
         private void btnTest_Click(object sender, EventArgs e)
@@ -670,7 +670,7 @@ public static extern IntPtr GetForegroundWindow();
                     case 0x74:
                         // F5刷新
                         // 判断shift键是否按下
-                        if (modifiers.CompareTo(CefEventFlags.ShiftDown) == 0)
+                        if (modifiers == CefEventFlags.ShiftDown)
                         {
                             if (chromeBrowser != null) chromeBrowser.Reload(true);
                         }
