@@ -265,8 +265,7 @@ public static extern IntPtr GetForegroundWindow();
                 // payData is set before the thread starts, so ThreadPayment sees this call's data.
                 MainForm.payData = _data;
 
-                ThreadStart ts = new ThreadStart(ThreadPayment);
-                Thread t = new Thread(ts);
+                Thread t = new Thread(ThreadPayment);
                 t.SetApartmentState(ApartmentState.STA);//设置线程为STA THREAD
                 t.Start();
             }
@@ -296,8 +295,7 @@ public static extern IntPtr GetForegroundWindow();
                     }
                     else
                     {
-                        int sm = MainForm.screenMode;
-                        if (sm == 0)
+                        if (MainForm.screenMode == 0)
                         {
                             setRequestedOrientation(1);
                         }
@@ -356,9 +354,7 @@ public static extern IntPtr GetForegroundWindow();
 
                     // Returns the names as the dialog gave them, as a JSON array. It returns an
                     // empty string when the dialog is cancelled.
-                    string jsonArrayResult =  Newtonsoft.Json.JsonConvert.SerializeObject(selectedFiles);
-
-                    return jsonArrayResult;
+                    return Newtonsoft.Json.JsonConvert.SerializeObject(selectedFiles);
                 }
                 return "";
             }
@@ -615,25 +611,21 @@ public static extern IntPtr GetForegroundWindow();
 
         private void buttonLogin_Click(object sender, EventArgs e)
         {
-            string pExtInfoPtr = string.Empty;
-
             //将token传到js中
             string accountPara = "account";
             string userIdPara = "userId";
             string tokenPara = "token";
-            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync(string.Format("MG_CallBack('" + accountPara + "', '" + userIdPara + "', '" + tokenPara + "')", pExtInfoPtr));
+            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync("MG_CallBack('" + accountPara + "', '" + userIdPara + "', '" + tokenPara + "')");
         }
 
         private void buttonPay_Click(object sender, EventArgs e)
         {
-            string pExtInfoPtr = string.Empty;
-
             var orderKey = "orderKey";
             var goodsKey = "goodsKey";
             var goodsNum = "goodsNum";
             var comment = "comment";
             var goodsTag = "goodsTag";
-            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync(string.Format("MG_PayBack('" + orderKey + "', '" + goodsKey + "', '" + goodsNum + "', '" + comment + "', '" + goodsTag + "')", pExtInfoPtr));
+            chromeBrowser.GetMainFrame().ExecuteJavaScriptAsync("MG_PayBack('" + orderKey + "', '" + goodsKey + "', '" + goodsNum + "', '" + comment + "', '" + goodsTag + "')");
         }
 
         private void btnTest_Click(object sender, EventArgs e)
