@@ -659,7 +659,7 @@ public static extern IntPtr GetForegroundWindow();
                 lastKeyUpTime = now;
                 switch (windowsKeyCode)
                 {
-                    case 0x74:
+                    case (int)Keys.F5:
                         // F5刷新
                         // 判断shift键是否按下
                         if (modifiers == CefEventFlags.ShiftDown)
@@ -672,11 +672,11 @@ public static extern IntPtr GetForegroundWindow();
                         }
 
                         break;
-                    case 0x7A:
+                    case (int)Keys.F11:
                         // F11切换标题栏显示
                         FormBorderStyle = this.FormBorderStyle == FormBorderStyle.None ? FormBorderStyle.Sizable : FormBorderStyle.None;
                         break;
-                    case 0x7B:
+                    case (int)Keys.F12:
                         // F12打开控制台
                         if (chromeBrowser != null) chromeBrowser.ShowDevTools();
                         break;
